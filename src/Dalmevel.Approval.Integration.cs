@@ -512,6 +512,12 @@ namespace Dalmevel.Approval.Integration
         [OptionalField(VersionAdded = 2)]
         Dictionary<int, List<ExportedProperty>> typedExportedProperties = new Dictionary<int, List<ExportedProperty>>();
 
+        [OnDeserializing]
+        void OnDeserializing(StreamingContext context)
+        {
+            typedExportedProperties = new Dictionary<int, List<ExportedProperty>>();
+        }
+
         List<OrderedExportedProperty> orderedExportedProperties = new List<OrderedExportedProperty>();
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
@@ -28,6 +29,21 @@ namespace Dalmevel.Approval.Integration.Tests
             return new OrderedExportedProperty { Name = name, ExportCode = name.ToUpper(), Value = name + " value", ExportType = exportType, Order = order };
         }
 
+        // Writes ExpensePropertiesV2 as an earlier version did, without its optional typedExportedProperties field.
+        class EarlierPropertiesV2Surrogate : ISerializationSurrogate
+        {
+            public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+            {
+                info.AddValue("exportedProperties", ((ExpensePropertiesV2)obj).ExportedProperties);
+                info.AddValue("orderedExportedProperties", ((ExpensePropertiesV2)obj).GetSortedProperties());
+            }
+
+            public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
         #region J1 Export a batch of expenses
 
         [Fact]
@@ -48,6 +64,8 @@ namespace Dalmevel.Approval.Integration.Tests
             Assert.Equal(PaymentMethodErpExportTypes.NAV_GL_ACCOUNT, readExpense.ExpensePaymentMethodExportType);
             Assert.Equal("P-7", readExpense.ExpenseProperties["Project"]);
             Assert.Equal("Department value", Assert.Single(readExpense.ExpensePropertiesV2.OrderedExportedProperties).Value);
+            string name, exportCode, value;
+            Assert.True(readExpense.ExpensePropertiesV2.TryGetProperty(CustomPropertyExportTypes.NavDimension, 0, out name, out exportCode, out value));
         }
 
         [Fact]
@@ -108,6 +126,24 @@ namespace Dalmevel.Approval.Integration.Tests
             Assert.False(properties.TryGetProperty(CustomPropertyExportTypes.NavDimension, -1, out name, out exportCode, out value));
             Assert.False(properties.TryGetProperty(1, out name, out exportCode, out value));
             Assert.True(name == null && exportCode == null && value == null);
+        }
+
+        [Fact]
+        public void PropertiesFromAnEarlierVersionTakeTypedProperties()
+        {
+            var bundle = new ExpensesExportBundle();
+            bundle.ExpenseExportDataList.Add(new ExpenseExportData());
+            var selector = new SurrogateSelector();
+            selector.AddSurrogate(typeof(ExpensePropertiesV2), new StreamingContext(StreamingContextStates.All), new EarlierPropertiesV2Surrogate());
+            var stream = new MemoryStream();
+            new BinaryFormatter { SurrogateSelector = selector }.Serialize(stream, bundle);
+
+            var properties = ExpensesExportBundle.Deserialize(Convert.ToBase64String(stream.ToArray())).ExpenseExportDataList[0].ExpensePropertiesV2;
+            string name, exportCode, value;
+
+            Assert.False(properties.TryGetProperty(CustomPropertyExportTypes.NavDimension, 0, out name, out exportCode, out value));
+            properties.Add(Property("Area", CustomPropertyExportTypes.NavDimension, 1));
+            Assert.True(properties.TryGetProperty(CustomPropertyExportTypes.NavDimension, 0, out name, out exportCode, out value));
         }
 
         #endregion
