@@ -12,10 +12,10 @@ namespace Dalmevel.Approval.Integration.Tests
     public class IntegrationJobTests
     {
         // The integration's side of J5 and J6: BinaryFormatter used directly, as the library has no method for it.
-        static string ToBase64(object graph)
+        static string ToBase64(object graph, ISurrogateSelector selector = null)
         {
             var stream = new MemoryStream();
-            new BinaryFormatter().Serialize(stream, graph);
+            new BinaryFormatter { SurrogateSelector = selector }.Serialize(stream, graph);
             return Convert.ToBase64String(stream.ToArray());
         }
 
@@ -135,10 +135,8 @@ namespace Dalmevel.Approval.Integration.Tests
             bundle.ExpenseExportDataList.Add(new ExpenseExportData());
             var selector = new SurrogateSelector();
             selector.AddSurrogate(typeof(ExpensePropertiesV2), new StreamingContext(StreamingContextStates.All), new EarlierPropertiesV2Surrogate());
-            var stream = new MemoryStream();
-            new BinaryFormatter { SurrogateSelector = selector }.Serialize(stream, bundle);
 
-            var properties = ExpensesExportBundle.Deserialize(Convert.ToBase64String(stream.ToArray())).ExpenseExportDataList[0].ExpensePropertiesV2;
+            var properties = ExpensesExportBundle.Deserialize(ToBase64(bundle, selector)).ExpenseExportDataList[0].ExpensePropertiesV2;
             string name, exportCode, value;
 
             Assert.False(properties.TryGetProperty(CustomPropertyExportTypes.NavDimension, 0, out name, out exportCode, out value));
