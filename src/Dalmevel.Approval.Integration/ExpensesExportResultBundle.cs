@@ -130,8 +130,7 @@ namespace Dalmevel.Approval.Integration
 				bf.Serialize(stm, expensesExportResultBundle);
 				xml = System.Convert.ToBase64String(((MemoryStream) (stm)).ToArray());
 			}
-			catch (SerializationException ex) {
-				string message = ex.Message;
+			catch (SerializationException) {
 			}
 			finally {
 				if (stm != null)
