@@ -128,7 +128,7 @@ namespace Dalmevel.Approval.Integration
 				BinaryFormatter bf = new BinaryFormatter();
 				stm = new MemoryStream();
 				bf.Serialize(stm, expensesExportResultBundle);
-				xml = System.Convert.ToBase64String(((MemoryStream) (stm)).ToArray());
+				xml = System.Convert.ToBase64String(((MemoryStream)stm).ToArray());
 			}
 			catch (SerializationException) {
 			}

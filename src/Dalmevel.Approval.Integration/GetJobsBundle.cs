@@ -42,7 +42,7 @@ namespace Dalmevel.Approval.Integration
 				BinaryFormatter _formatter = new BinaryFormatter();
 				_stream = new MemoryStream();
 				_formatter.Serialize(_stream, getJobsBundle);
-				_serializedResult = System.Convert.ToBase64String(((MemoryStream) (_stream)).ToArray());
+				_serializedResult = System.Convert.ToBase64String(((MemoryStream)_stream).ToArray());
 			}
 			catch (Exception error) {
 				File.WriteAllText(Path.Combine(Path.GetTempPath(), "Dalmevel.Approval.Integration.log"), error.Message);
