@@ -121,14 +121,14 @@ namespace Dalmevel.Approval.Integration
             if (string.IsNullOrEmpty(Xml))
                 throw new ArgumentException("Xml must be an Base64 Xml serialized ExpensesExportBundle.");
 
-            ErpSystemVersions expensesExportBundle = null;
+            ErpSystemVersions erpSystemVersions = null;
             Stream stream = null;
             try
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
                 binaryFormatter.Binder = new ExportSerializationBinder();
                 stream = new MemoryStream(Convert.FromBase64String(Xml));
-                expensesExportBundle = (ErpSystemVersions)binaryFormatter.Deserialize(stream);
+                erpSystemVersions = (ErpSystemVersions)binaryFormatter.Deserialize(stream);
             }
             catch (Exception ex)
             {
@@ -139,7 +139,7 @@ namespace Dalmevel.Approval.Integration
                 if (stream != null)
                     stream.Close();
             }
-            return expensesExportBundle;
+            return erpSystemVersions;
         }
 
         public static string Serialize(ErpSystemVersions expensesExportBundle)
