@@ -11,7 +11,7 @@ namespace Dalmevel.Approval.Integration.Tests
 {
     public class IntegrationJobTests
     {
-        // The integration's side of J5 and J6: BinaryFormatter used directly, as the library has no method for it.
+        // The integration's side of the dimension and job look-ups: BinaryFormatter used directly, as the library has no method for it.
         static string ToBase64(object graph, ISurrogateSelector selector = null)
         {
             var stream = new MemoryStream();
@@ -44,7 +44,7 @@ namespace Dalmevel.Approval.Integration.Tests
             }
         }
 
-        #region J1 Export a batch of expenses
+        #region Export a batch of expenses
 
         [Fact]
         public void ExportBundleCarriesItsExpensesAndTheirProperties()
@@ -92,7 +92,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J2 Read an expense's exported properties
+        #region Read an expense's exported properties
 
         [Fact]
         public void ExportedPropertiesAreReadInOrderAndByExportType()
@@ -146,7 +146,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J3 Report the export's result
+        #region Report the export's result
 
         [Fact]
         public void ResultBundleCarriesCodeMessageParamAndLogs()
@@ -169,7 +169,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J4 Tell the ERP system's versions
+        #region Tell the ERP system's versions
 
         [Fact]
         public void ErpSystemVersionsPassTheBinder()
@@ -186,7 +186,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J5, J6 Ask the ERP for its dimensions and jobs
+        #region Ask the ERP for its dimensions and jobs
 
         [Fact]
         public void DimensionsRequestIsAnsweredWithDimensions()
@@ -224,7 +224,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J7 Classify filters, job line types and payment methods
+        #region Classify filters, job line types and payment methods
 
         [Fact]
         public void FiltersLineTypesAndPaymentMethodsAreClassified()
@@ -248,7 +248,7 @@ namespace Dalmevel.Approval.Integration.Tests
 
         #endregion
 
-        #region J8 Tell the integration assembly's version
+        #region Tell the integration assembly's version
 
         [Fact]
         public void IntegrationInfoTellsTheIntegrationAssemblyVersion()
